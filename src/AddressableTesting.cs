@@ -23,9 +23,17 @@ public class AddressableTesting : MonoBehaviour {
         if (_currentSpriteHandle.IsValid()) {
             Addressables.Release(_currentSpriteHandle);
         }
-        _currentSpriteHandle = Addressables.LoadAssetAsync<Sprite>("Assets/Gallery/Nora.jpg");
+        var handle = _currentSpriteHandle = Addressables.LoadAssetAsync<Sprite>("Assets/Gallery/Nora.jpg");
         // Result is read only after loading completes.
         yield return _currentSpriteHandle;
-        spriteRenderer.sprite = _currentSpriteHandle.Result;
+        if (handle.IsValid()) {
+            spriteRenderer.sprite = handle.Result;
+        }
+    }
+
+    private void OnDestroy() {
+        if (_currentSpriteHandle.IsValid()) {
+            Addressables.Release(_currentSpriteHandle);
+        }
     }
 }

@@ -55,14 +55,14 @@ public class Transform
 public class SpriteRenderer : Component
 {
     public Sprite sprite;
-    public Color color = new() { r = 1, g = 1, b = 1, a = 1 };
+    public Color color = new() { a = 1 };
 }
 
 public class Sprite : Object { }
 
 public struct Color
 {
-    public float r, g, b, a;
+    public float a;
 }
 
 public struct Vector3

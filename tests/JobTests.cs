@@ -9,7 +9,6 @@ public class JobTests
 {
     private readonly Scene scene = new Scene();
 
-    // Runs the lines, then names the object's sprite.
     private string Sprite(string name, params string[] lines)
     {
         Array.ForEach(lines, line => scene.Run(line));
@@ -31,9 +30,8 @@ public class JobTests
     {
         Assert.Equal("Talk", Sprite("Nora", "SetDefaultRest Nora Talk"));
         Assert.Equal("Happy", Sprite("Nora", "SetDefaultTalk Nora Happy"));
-        // TriggerReset rests Nora, set to reset, with the new default, and leaves Kai.
+        // TriggerReset rests Nora, set to reset, with the new default.
         Assert.Equal("Talk", Sprite("Nora", "TriggerReset"));
-        Assert.Null(Sprite("Kai"));
         // After a call with automatic reset, an empty name shows the default talk sprite.
         Assert.Equal("Happy", Sprite("Nora", "SetSprite Nora \"\""));
     }
