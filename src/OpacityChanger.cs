@@ -2,7 +2,7 @@ using UnityEngine;
 
 public static class OpacityChanger
 {
-    // Sets the alpha and keeps red, green and blue.
+    // Sets the alpha and keeps the rest of the color.
     public static void ChangeOpacity(SpriteRenderer spriteRenderer, float opacity)
     {
         var color = spriteRenderer.color;
